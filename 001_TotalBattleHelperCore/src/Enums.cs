@@ -1,7 +1,5 @@
-namespace TotalBattleHelper.Core
+namespace TotalBattleHelper.Core.Enums
 {
-    public class Enums
-    {
         /// <summary>
         /// Common, Epic, Rare, Arena are listed in this order, so the numeric values do not follow
         /// rarity order.
@@ -202,5 +200,31 @@ namespace TotalBattleHelper.Core
             Giant,
             Fortification
         }
-    }
+
+        /// <summary>
+        /// Ids of the squad filter checkboxes: the five factions, then the three squad types.
+        /// </summary>
+        public enum SquadCategory
+        {
+            Barbarian,
+            Cursed,
+            Elf,
+            Inferno,
+            Undead,
+            Common,
+            Rare,
+            Heroic
+        }
+
+        /// <summary>
+        /// Ids of the troop filter checkboxes.
+        /// </summary>
+        public enum UnitCategory
+        {
+            Guardsmen,
+            Specialist,
+            EngineerCorps,
+            Monsters,
+            Mercenaries
+        }
 }

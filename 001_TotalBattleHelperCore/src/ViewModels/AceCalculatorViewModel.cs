@@ -11,7 +11,7 @@ using TotalBattleHelper.Core.Models;
 namespace TotalBattleHelper.Core.ViewModels
 {
     /// <summary>
-    /// Ranks barbarian squads by profit using the three guard setups passed in as a JSON string by
+    /// Ranks common squads by profit using the three guard setups passed in as a JSON string by
     /// AceDataViewModel.
     /// </summary>
     public class AceCalculatorViewModel : BaseViewModel, MvvmCross.ViewModels.IMvxViewModel<string>
@@ -47,10 +47,10 @@ namespace TotalBattleHelper.Core.ViewModels
         {
             await base.Initialize();
 
-            // Only barbarian squads of level 11 and up count, and any squad whose Main is "Flying"
+            // Only common squads of level 11 and up count, and any squad whose Main is "Flying"
             // is excluded.
             commonSquads = Common.GetSquads()
-                .Where(x => x.Type == Squad.barbarian && x.Level >= 11 && x.Main != "Flying")
+                .Where(x => x.Type == Enums.SquadType.Common && x.Level >= 11 && x.Main != "Flying")
                 .ToList();
 
             // The list passed to ProfitModel is ordered Melee, Ranged, Mounted. This differs from

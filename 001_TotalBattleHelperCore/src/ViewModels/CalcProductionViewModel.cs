@@ -7,8 +7,7 @@ using MvvmCross.Navigation;
 using MvvmCross.Plugin.Messenger;
 using MvvmCross.ViewModels;
 using TotalBattleHelper.Core.Models;
-using static TotalBattleHelper.Core.Enums;
-using static TotalBattleHelper.Core.ViewModels.LoginViewModel;
+using TotalBattleHelper.Core.Enums;
 
 namespace TotalBattleHelper.Core.ViewModels
 {

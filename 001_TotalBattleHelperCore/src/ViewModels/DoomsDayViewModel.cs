@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using static TotalBattleHelper.Core.Enums;
+using TotalBattleHelper.Core.Enums;
 
 namespace TotalBattleHelper.Core.ViewModels
 {

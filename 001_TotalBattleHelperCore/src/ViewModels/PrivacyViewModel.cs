@@ -70,7 +70,7 @@ namespace TotalBattleHelper.Core.ViewModels
             LogEvent("ShowPrivacyPolicyCommand");
             await ProcessIsBusy(async () =>
             {
-                var parameters = new KeyValuePair<string, string>("https://www.apps-maker.example/apps/totalbattlehelper/privacy-policy-en.html", GetTranslation(Enums.LanguageKey.PrivacyPolicy));
+                var parameters = new KeyValuePair<string, string>(Constants.PRIVACY_POLICY_URL, GetTranslation(Enums.LanguageKey.PrivacyPolicy));
                 await NavigationService.Navigate<BrowserViewModel, KeyValuePair<string, string>>(parameters);
             });
         }));

@@ -5,7 +5,7 @@ using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static TotalBattleHelper.Core.Enums;
+using TotalBattleHelper.Core.Enums;
 
 namespace TotalBattleHelper.Core.ViewModels
 {

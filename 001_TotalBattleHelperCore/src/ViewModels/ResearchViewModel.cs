@@ -4,7 +4,7 @@ using Microsoft.Extensions.Logging;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using static TotalBattleHelper.Core.Enums;
+using TotalBattleHelper.Core.Enums;
 
 namespace TotalBattleHelper.Core.ViewModels
 {

@@ -43,7 +43,7 @@ namespace TotalBattleHelper.Core.ViewModels
         {
             LogEvent("PrivacyPolicyCommand");
 
-            var parameters = new KeyValuePair<string, string>("https://www.apps-maker.example/apps/totalbattlehelper/privacy-policy-en.html", GetTranslation(Enums.LanguageKey.PrivacyPolicy));
+            var parameters = new KeyValuePair<string, string>(Constants.PRIVACY_POLICY_URL, GetTranslation(Enums.LanguageKey.PrivacyPolicy));
 
             await ProcessIsBusy(async () =>
             {
@@ -59,7 +59,7 @@ namespace TotalBattleHelper.Core.ViewModels
                 // The popup only informs; its callback does nothing.
                 popupService.ShowPopup(
                         GetTranslation(Enums.LanguageKey.AppName), "\r\n" + GetTranslation(Enums.LanguageKey.Version) + " " + helperService.VersionName, GetTranslation(Enums.LanguageKey.Close),
-                        () => { return; }, informationAbout: true);
+                        () => { return; });
             });
         }));
 

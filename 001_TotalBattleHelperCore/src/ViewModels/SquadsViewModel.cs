@@ -1,5 +1,4 @@
 using Microsoft.Extensions.Logging;
-using MvvmCross.Base;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using MvvmCross.Navigation;
@@ -8,7 +7,7 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Linq;
 using TotalBattleHelper.Core.Models;
-using static TotalBattleHelper.Core.Enums;
+using TotalBattleHelper.Core.Enums;
 
 namespace TotalBattleHelper.Core.ViewModels
 {

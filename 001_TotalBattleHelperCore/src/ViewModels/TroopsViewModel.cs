@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Linq;
 using TotalBattleHelper.Core.Models;
-using static TotalBattleHelper.Core.Enums;
+using TotalBattleHelper.Core.Enums;
 
 namespace TotalBattleHelper.Core.ViewModels
 {

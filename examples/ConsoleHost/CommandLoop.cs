@@ -1,0 +1,222 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using MvvmCross.Commands;
+using MvvmCross.ViewModels;
+using TotalBattleHelper.Core.ViewModels;
+
+namespace TotalBattleHelper.ConsoleHost
+{
+    /// <summary>
+    /// Reads typed commands and acts on the current screen the way its activity would.
+    /// </summary>
+    public class CommandLoop
+    {
+        public const string Help =
+            "commands: show | set <Property> <value or list item number> | run <Command> [<List>] [<n>] | item <List> <n> <Command> | call <Method> [<text>] | tab <n> | back | quit";
+
+        private readonly ConsoleApp _host;
+
+        public CommandLoop(ConsoleApp host)
+        {
+            _host = host;
+        }
+
+        public async Task RunAsync()
+        {
+            _host.Out.WriteLine(Help);
+            Show();
+            while (_host.Presenter.Top != null)
+            {
+                _host.Out.Write("$ ");
+                var line = _host.In.ReadLine();
+                if (line == null || line.Trim() == "quit")
+                {
+                    return;
+                }
+                if (_host.Echo)
+                {
+                    _host.Out.WriteLine(line);
+                }
+                try
+                {
+                    await ExecuteAsync(line.Trim());
+                }
+                catch (Exception ex)
+                {
+                    _host.Out.WriteLine($"(failed: {(ex as TargetInvocationException)?.InnerException?.Message ?? ex.Message})");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Runs one typed command and waits for what it started.
+        /// </summary>
+        public async Task ExecuteAsync(string line)
+        {
+            var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            var screen = _host.Presenter.Current;
+            switch (words.FirstOrDefault())
+            {
+                case null:
+                case "show":
+                    break;
+                case "help":
+                    _host.Out.WriteLine(Help);
+                    return;
+                case "set":
+                    Set(screen, words[1], string.Join(" ", words.Skip(2)));
+                    break;
+                case "run":
+                    await RunCommand(screen, words[1], words.Skip(2).ToArray());
+                    break;
+                case "item":
+                    await RunCommand(Item(screen, words[1], words[2]), words[3], new string[0]);
+                    break;
+                case "call":
+                    var method = screen.GetType().GetMethod(words[1]);
+                    var arguments = method.GetParameters().Length == 0 ? null : new object[] { string.Join(" ", words.Skip(2)) };
+                    await (method.Invoke(screen, arguments) as Task ?? Task.CompletedTask);
+                    break;
+                case "tab":
+                    _host.Presenter.TabIndex = int.Parse(words[1]) - 1;
+                    break;
+                case "back":
+                    await _host.Presenter.Back();
+                    break;
+                default:
+                    _host.Out.WriteLine(Help);
+                    return;
+            }
+            await _host.Presenter.Settle();
+            Show();
+        }
+
+        public void Show()
+        {
+            var presenter = _host.Presenter;
+            if (presenter.Top == null)
+            {
+                return;
+            }
+            var screen = presenter.Current;
+            _host.Out.WriteLine($"== {Name(presenter.Top)}{(screen is BaseViewModel { Title: string title } ? ": " + title : string.Empty)}");
+            if (presenter.Top is MainViewModel)
+            {
+                _host.Out.WriteLine("tabs: " + string.Join("  ", presenter.Tabs.Select((x, i) => $"{i + 1}. {Name(x)}{(x == screen ? "*" : string.Empty)}")));
+            }
+            foreach (var property in Properties(screen))
+            {
+                var value = property.GetValue(screen);
+                if (value is IEnumerable list && !(value is string))
+                {
+                    _host.Out.WriteLine($"{property.Name}:");
+                    var number = 1;
+                    foreach (var item in list)
+                    {
+                        _host.Out.WriteLine($"  {number++}. {Row(item)}");
+                    }
+                }
+                else if (value != null)
+                {
+                    _host.Out.WriteLine($"{property.Name}: {Text(value)}");
+                }
+            }
+            var commands = screen.GetType().GetProperties().Where(x => typeof(ICommand).IsAssignableFrom(x.PropertyType)).Select(x => x.Name);
+            _host.Out.WriteLine("commands: " + string.Join(", ", commands));
+        }
+
+        private static string Name(object screen) => screen.GetType().Name.Replace("ViewModel", string.Empty);
+
+        /// <summary>
+        /// The screen's own values and lists: what its layout shows.
+        /// </summary>
+        private static IEnumerable<PropertyInfo> Properties(object screen) =>
+            screen.GetType().GetProperties()
+                  .Where(x => x.DeclaringType.Assembly == typeof(BaseViewModel).Assembly && x.GetIndexParameters().Length == 0)
+                  .Where(x => !typeof(ICommand).IsAssignableFrom(x.PropertyType) && !typeof(Delegate).IsAssignableFrom(x.PropertyType))
+                  .Where(x => x.Name != nameof(BaseViewModel.IsBusy) && x.Name != nameof(BaseViewModel.TextSource) && x.Name != nameof(BaseViewModel.Title));
+
+        /// <summary>
+        /// A list item's values, without icons and colours, and its flags only when set.
+        /// </summary>
+        private static string Row(object item)
+        {
+            if (!item.GetType().Assembly.Equals(typeof(BaseViewModel).Assembly))
+            {
+                return Text(item);
+            }
+            var values = item.GetType().GetProperties()
+                .Where(x => x.GetIndexParameters().Length == 0 && !x.Name.EndsWith("Icon") && !x.Name.EndsWith("Background") && !x.Name.EndsWith("Color"))
+                .Where(x => x.PropertyType.IsPrimitive || x.PropertyType == typeof(string) || x.PropertyType.IsEnum)
+                .Select(x => (x.Name, Value: x.GetValue(item)))
+                .Where(x => x.Value != null && !(x.Value is string text && text.Length == 0) && !(x.Value is bool flag && !flag))
+                .Select(x => $"{x.Name}={Text(x.Value)}");
+            return string.Join(", ", values);
+        }
+
+        private static string Text(object value) =>
+            value.GetType().GetProperty("FullName")?.GetValue(value) as string ?? value.ToString()?.Trim();
+
+        /// <summary>
+        /// Sets a value; a property of a list's item type takes the number of an item.
+        /// </summary>
+        private void Set(object screen, string name, string value)
+        {
+            var property = screen.GetType().GetProperty(name);
+            object converted;
+            if (property.PropertyType == typeof(string))
+            {
+                converted = value;
+            }
+            else if (property.PropertyType == typeof(bool))
+            {
+                converted = bool.Parse(value);
+            }
+            else
+            {
+                var list = Lists(screen, property.PropertyType).First();
+                converted = list.Cast<object>().ElementAt(int.Parse(value) - 1);
+            }
+            property.SetValue(screen, converted);
+        }
+
+        /// <summary>
+        /// Runs a command; one that takes an item gets item n of the named list, or of the one list
+        /// of that type.
+        /// </summary>
+        private async Task RunCommand(object target, string name, string[] arguments)
+        {
+            var property = target.GetType().GetProperty(name) ?? target.GetType().GetProperty(name + "Command");
+            var command = property.GetValue(target);
+            object parameter = null;
+            var itemType = command.GetType().IsGenericType ? command.GetType().GetGenericArguments()[0] : null;
+            if (itemType != null)
+            {
+                parameter = arguments.Length > 1
+                    ? Item(target, arguments[0], arguments[1])
+                    : Lists(target, itemType).First().Cast<object>().ElementAt(int.Parse(arguments[0]) - 1);
+            }
+            if (command is MvxAsyncCommandBase asyncCommand)
+            {
+                await asyncCommand.ExecuteAsync(parameter);
+            }
+            else
+            {
+                ((ICommand)command).Execute(parameter);
+            }
+        }
+
+        private static object Item(object screen, string listName, string number) =>
+            ((IEnumerable)screen.GetType().GetProperty(listName).GetValue(screen)).Cast<object>().ElementAt(int.Parse(number) - 1);
+
+        private static IEnumerable<IEnumerable> Lists(object screen, Type itemType) =>
+            screen.GetType().GetProperties()
+                  .Where(x => x.PropertyType.IsGenericType && x.PropertyType.GetGenericArguments()[0] == itemType && typeof(IEnumerable).IsAssignableFrom(x.PropertyType))
+                  .Select(x => (IEnumerable)x.GetValue(screen));
+    }
+}
