@@ -90,7 +90,7 @@ namespace TotalBattleHelper.Core.Tests
 
         public List<string> Toasts => Output.ToString().Split('\n').Where(x => x.StartsWith("[toast] ")).Select(x => x.Substring(8).Trim()).ToList();
 
-        public string Text(Enums.LanguageKey key) => Screen<BaseViewModel>().GetTranslation(key);
+        public string Text(Enums.LanguageKey key) => ((BaseViewModel)Host.Presenter.Current).GetTranslation(key);
 
         public void Dispose()
         {
