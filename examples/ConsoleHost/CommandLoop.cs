@@ -20,6 +20,8 @@ namespace TotalBattleHelper.ConsoleHost
             "commands: show | set <Property> <value or list item number> | run <Command> [<List>] [<n>] | item <List> <n> <Command> | call <Method> [<text>] | tab <n> | back | quit";
 
         private readonly ConsoleApp _host;
+        private object _shownScreen;
+        private List<string> _shownBlocks = new List<string>();
 
         public CommandLoop(ConsoleApp host)
         {
@@ -64,6 +66,7 @@ namespace TotalBattleHelper.ConsoleHost
             {
                 case null:
                 case "show":
+                    _shownScreen = null;
                     break;
                 case "help":
                     _host.Out.WriteLine(Help);
@@ -78,12 +81,15 @@ namespace TotalBattleHelper.ConsoleHost
                     await RunCommand(Item(screen, words[1], words[2]), words[3], new string[0]);
                     break;
                 case "call":
-                    var method = screen.GetType().GetMethod(words[1]);
+                    // On the main screen, the methods of MainActivity's view model as well as the tab's.
+                    screen = screen.GetType().GetMethod(words[1]) == null ? _host.Presenter.Top : screen;
+                    var method = screen.GetType().GetMethod(words[1]) ?? throw new InvalidOperationException($"no method {words[1]} here");
                     var arguments = method.GetParameters().Length == 0 ? null : new object[] { string.Join(" ", words.Skip(2)) };
                     await (method.Invoke(screen, arguments) as Task ?? Task.CompletedTask);
                     break;
                 case "tab":
-                    _host.Presenter.TabIndex = int.Parse(words[1]) - 1;
+                    var tab = int.Parse(words[1]) - 1;
+                    _host.Presenter.TabIndex = tab >= 0 && tab < _host.Presenter.Tabs.Count ? tab : throw new InvalidOperationException("no such tab here");
                     break;
                 case "back":
                     await _host.Presenter.Back();
@@ -93,9 +99,16 @@ namespace TotalBattleHelper.ConsoleHost
                     return;
             }
             await _host.Presenter.Settle();
+            // A person takes longer than the view models' 50 ms tap delay before the next command,
+            // so what a command started without awaiting (an edit opening its panel) has finished.
+            await Task.Delay(100);
             Show();
         }
 
+        /// <summary>
+        /// Prints the current screen; on the screen shown last, only the values and lists that
+        /// changed.
+        /// </summary>
         public void Show()
         {
             var presenter = _host.Presenter;
@@ -104,30 +117,31 @@ namespace TotalBattleHelper.ConsoleHost
                 return;
             }
             var screen = presenter.Current;
-            _host.Out.WriteLine($"== {Name(presenter.Top)}{(screen is BaseViewModel { Title: string title } ? ": " + title : string.Empty)}");
+            var blocks = new List<string> { $"== {Name(presenter.Top)}{(screen is BaseViewModel { Title: string title } ? ": " + title : string.Empty)}" };
             if (presenter.Top is MainViewModel)
             {
-                _host.Out.WriteLine("tabs: " + string.Join("  ", presenter.Tabs.Select((x, i) => $"{i + 1}. {Name(x)}{(x == screen ? "*" : string.Empty)}")));
+                blocks.Add("tabs: " + string.Join("  ", presenter.Tabs.Select((x, i) => $"{i + 1}. {Name(x)}{(x == screen ? "*" : string.Empty)}")));
             }
             foreach (var property in Properties(screen))
             {
                 var value = property.GetValue(screen);
                 if (value is IEnumerable list && !(value is string))
                 {
-                    _host.Out.WriteLine($"{property.Name}:");
-                    var number = 1;
-                    foreach (var item in list)
-                    {
-                        _host.Out.WriteLine($"  {number++}. {Row(item)}");
-                    }
+                    var rows = list.Cast<object>().Select((x, i) => $"{Environment.NewLine}  {i + 1}. {Row(x)}");
+                    blocks.Add($"{property.Name}:{string.Concat(rows)}");
                 }
                 else if (value != null)
                 {
-                    _host.Out.WriteLine($"{property.Name}: {Text(value)}");
+                    blocks.Add($"{property.Name}: {Row(value)}");
                 }
             }
             var commands = screen.GetType().GetProperties().Where(x => typeof(ICommand).IsAssignableFrom(x.PropertyType)).Select(x => x.Name);
-            _host.Out.WriteLine("commands: " + string.Join(", ", commands));
+            blocks.Add("commands: " + string.Join(", ", commands));
+
+            var changed = screen == _shownScreen ? blocks.Except(_shownBlocks).ToList() : blocks;
+            _host.Out.WriteLine(changed.Count == 0 ? "(no change)" : string.Join(Environment.NewLine, changed));
+            _shownScreen = screen;
+            _shownBlocks = blocks;
         }
 
         private static string Name(object screen) => screen.GetType().Name.Replace("ViewModel", string.Empty);
@@ -142,32 +156,45 @@ namespace TotalBattleHelper.ConsoleHost
                   .Where(x => x.Name != nameof(BaseViewModel.IsBusy) && x.Name != nameof(BaseViewModel.TextSource) && x.Name != nameof(BaseViewModel.Title));
 
         /// <summary>
-        /// A list item's values, without icons and colours, and its flags only when set.
+        /// What the item template of each list shows.
         /// </summary>
+        private static readonly Dictionary<string, string[]> Columns = new Dictionary<string, string[]>
+        {
+            ["ProfitModel"] = new[] { "Name", "UnitTypeToBringText", "MinArmySizeText", "MinLosses", "MaxLosses", "LeadershipRequiredText", "ValorPerGoldFactorText" },
+            ["BuildingCostModel"] = new[] { "Level", "LumberText", "IronText", "StoneText", "BlueprintsText" },
+            ["ResearchModel"] = new[] { "Name", "Level_1", "Level_2", "Level_3", "Level_4", "Level_5", "Level_6", "Level_7", "Level_8", "Level_9", "Level_10", "Total" },
+            ["UnitModel"] = new[] { "Name", "Tier", "TroopType", "Cost", "IsSelected" },
+            ["DoomsDayResultModel"] = new[] { "Name", "Count", "TotalStrength" },
+            ["SquadModel"] = new[] { "NameText", "Type" },
+            ["CreatureModel"] = new[] { "Name", "Tier", "Count" },
+            ["CryptModel"] = new[] { "Name", "CryptType" },
+            ["BuildingModel"] = new[] { "Name", "LevelText", "CountText" },
+            ["VipPointsModel"] = new[] { "StringValue", "Count" },
+            ["TarModel"] = new[] { "StringValue", "Count" },
+            ["UnitMod"] = new[] { "Unit", "HealthMod", "StrengthMod" },
+        };
+
         private static string Row(object item)
         {
-            if (!item.GetType().Assembly.Equals(typeof(BaseViewModel).Assembly))
+            if (!Columns.TryGetValue(item.GetType().Name, out var columns))
             {
                 return Text(item);
             }
-            var values = item.GetType().GetProperties()
-                .Where(x => x.GetIndexParameters().Length == 0 && !x.Name.EndsWith("Icon") && !x.Name.EndsWith("Background") && !x.Name.EndsWith("Color"))
-                .Where(x => x.PropertyType.IsPrimitive || x.PropertyType == typeof(string) || x.PropertyType.IsEnum)
-                .Select(x => (x.Name, Value: x.GetValue(item)))
-                .Where(x => x.Value != null && !(x.Value is string text && text.Length == 0) && !(x.Value is bool flag && !flag))
-                .Select(x => $"{x.Name}={Text(x.Value)}");
+            var values = columns.Select(x => (Name: x, Value: item.GetType().GetProperty(x).GetValue(item)))
+                                .Where(x => x.Value != null && !(x.Value is bool flag && !flag))
+                                .Select(x => $"{x.Name}={Text(x.Value)}");
             return string.Join(", ", values);
         }
 
         private static string Text(object value) =>
-            value.GetType().GetProperty("FullName")?.GetValue(value) as string ?? value.ToString()?.Trim();
+            (value.GetType().GetProperty("FullName") ?? value.GetType().GetProperty("Name"))?.GetValue(value) as string ?? value.ToString()?.Trim();
 
         /// <summary>
         /// Sets a value; a property of a list's item type takes the number of an item.
         /// </summary>
         private void Set(object screen, string name, string value)
         {
-            var property = screen.GetType().GetProperty(name);
+            var property = screen.GetType().GetProperty(name) ?? throw new InvalidOperationException($"no value {name} here");
             object converted;
             if (property.PropertyType == typeof(string))
             {
@@ -191,7 +218,7 @@ namespace TotalBattleHelper.ConsoleHost
         /// </summary>
         private async Task RunCommand(object target, string name, string[] arguments)
         {
-            var property = target.GetType().GetProperty(name) ?? target.GetType().GetProperty(name + "Command");
+            var property = target.GetType().GetProperty(name) ?? target.GetType().GetProperty(name + "Command") ?? throw new InvalidOperationException($"no command {name} here");
             var command = property.GetValue(target);
             object parameter = null;
             var itemType = command.GetType().IsGenericType ? command.GetType().GetGenericArguments()[0] : null;

@@ -33,7 +33,11 @@ namespace TotalBattleHelper.ConsoleHost
             Presenter = new ConsolePresenter(this);
         }
 
-        public static async Task<ConsoleApp> StartAsync(TextReader input, TextWriter output)
+        /// <summary>
+        /// A helper service may be handed in in place of the console one (tests do, to choose the
+        /// connection).
+        /// </summary>
+        public static async Task<ConsoleApp> StartAsync(TextReader input, TextWriter output, IHelperService helperService = null)
         {
             var host = new ConsoleApp(input, output);
 
@@ -50,7 +54,7 @@ namespace TotalBattleHelper.ConsoleHost
             ioc.RegisterSingleton<ILoggerFactory>(NullLoggerFactory.Instance);
             ioc.RegisterSingleton<IMvxNavigationService>(new MvxNavigationService(host.Presenter));
             ioc.RegisterSingleton<IFirebaseAnalyticsService>(new ConsoleAnalyticsService(host));
-            ioc.RegisterSingleton<IHelperService>(new ConsoleHelperService(host));
+            ioc.RegisterSingleton<IHelperService>(helperService ?? new ConsoleHelperService(host));
             ioc.RegisterSingleton<ILoaderService>(new ConsoleLoaderService(host));
 
             var app = new App();

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using MvvmCross;
 using Plugin.InAppBilling;
 using TotalBattleHelper.ConsoleHost;
 using TotalBattleHelper.Core;
@@ -37,8 +36,7 @@ namespace TotalBattleHelper.Core.Tests
             var app = new TestApp(settingsFile ?? Path.Combine(Path.GetTempPath(), $"tbh-test-{Guid.NewGuid()}.txt"));
             Environment.SetEnvironmentVariable("TOTALBATTLEHELPER_SETTINGS", app.settingsFile);
             Constants.IS_RULES_CONFIRMED = false;
-            app.Host = await ConsoleApp.StartAsync(new StringReader(string.Empty), app.Output);
-            Mvx.IoCProvider.RegisterSingleton<IHelperService>(app.Helper);
+            app.Host = await ConsoleApp.StartAsync(new StringReader(string.Empty), app.Output, app.Helper);
             return app;
         }
 
@@ -101,7 +99,11 @@ namespace TotalBattleHelper.Core.Tests
 
     public class TestHelperService : IHelperService
     {
-        public bool IsConnected { get; set; } = true;
+        /// <summary>
+        /// How many of the next connection checks find no connection.
+        /// </summary>
+        public int OfflineChecks { get; set; }
+        public bool IsConnected => OfflineChecks-- <= 0;
         public string VersionName => "1.0.0";
         public List<string> Opened { get; } = new List<string>();
         public void ShowMarket() => Opened.Add("market");
