@@ -198,7 +198,8 @@ namespace TotalBattleHelper.Core.Enums
             Elemental,
             Dragon,
             Giant,
-            Fortification
+            Fortification,
+            CostOfBuildings
         }
 
         /// <summary>

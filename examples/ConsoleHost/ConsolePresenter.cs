@@ -57,7 +57,13 @@ namespace TotalBattleHelper.ConsoleHost
                 return true;
             }
 
-            if (Top != null)
+            // TotalBattleInfoActivity keeps no history: it goes when the next screen comes.
+            if (Top is TotalBattleInfoViewModel info)
+            {
+                Screens.Remove(info);
+                Destroy(info);
+            }
+            else if (Top != null)
             {
                 Top.ViewDisappearing();
                 Top.ViewDisappeared();
@@ -100,6 +106,12 @@ namespace TotalBattleHelper.ConsoleHost
         /// </summary>
         public async Task Back()
         {
+            // As CalcProductionActivity: back first closes the add panel.
+            if (Top is CalcProductionViewModel { IsSelectBuildingVisible: true } production)
+            {
+                await production.HideSelectBuildingViewCommand.ExecuteAsync();
+                return;
+            }
             if (DoubleBackTypes.Contains(Top.GetType()) && !_backPressedOnce)
             {
                 _backPressedOnce = true;
@@ -156,10 +168,18 @@ namespace TotalBattleHelper.ConsoleHost
                 };
             }
 
-            // As CalcProductionActivity: there is no keyboard to hide.
+            // As CalcProductionActivity: there is no keyboard to hide, and a changed bonus is
+            // calculated at once.
             if (viewModel is CalcProductionViewModel production)
             {
                 production.HideKeyboardEvent += (sender, e) => { };
+                production.PropertyChanged += (sender, e) =>
+                {
+                    if (e.PropertyName == nameof(CalcProductionViewModel.AdditionalBonus))
+                    {
+                        production.CalculateProduction();
+                    }
+                };
             }
 
             // As SettingsFragment.

@@ -25,7 +25,7 @@ namespace TotalBattleHelper.Droid.Views
             SetContentView(Resource.Layout.ace_calculator_activity);
             toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
-            SetToolbar(GetTranslation(LanguageKey.aceCalculator), true);
+            SetToolbar(GetTranslation(LanguageKey.SquadsKiller), true);
             OptimizeRecyclerView(recyclerView);
             recyclerView.NestedScrollingEnabled = false;
         }

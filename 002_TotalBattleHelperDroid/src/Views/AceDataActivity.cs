@@ -7,7 +7,6 @@ using MvvmCross.DroidX.RecyclerView;
 using System;
 using Toolbar = AndroidX.AppCompat.Widget.Toolbar;
 using TotalBattleHelper.Core.Enums;
-using TotalBattleHelper.Core.EventArgs;
 using TotalBattleHelper.Core.ViewModels;
 
 namespace TotalBattleHelper.Droid.Views
@@ -37,7 +36,7 @@ namespace TotalBattleHelper.Droid.Views
 
             toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
-            SetToolbar(GetTranslation(LanguageKey.AceData), true);
+            SetToolbar(GetTranslation(LanguageKey.SquadsKiller), true);
         }
     }
 }

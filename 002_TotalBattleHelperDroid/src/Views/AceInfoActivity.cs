@@ -6,7 +6,6 @@ using Google.Android.Material.Snackbar;
 using MvvmCross.DroidX.RecyclerView;
 using Toolbar = AndroidX.AppCompat.Widget.Toolbar;
 using TotalBattleHelper.Core.Enums;
-using TotalBattleHelper.Core.EventArgs;
 using TotalBattleHelper.Core.ViewModels;
 
 namespace TotalBattleHelper.Droid.Views
@@ -25,7 +24,7 @@ namespace TotalBattleHelper.Droid.Views
             toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
             // The title uses the translated Ace key, not a value from the view model.
-            SetToolbar(GetTranslation(LanguageKey.Ace), true);
+            SetToolbar(GetTranslation(LanguageKey.SquadsKiller), true);
         }
     }
 }

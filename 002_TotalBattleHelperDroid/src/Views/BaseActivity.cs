@@ -64,6 +64,7 @@ namespace TotalBattleHelper.Droid.Views
         {
             base.OnCreate(bundle);
             Xamarin.Essentials.Platform.Init(this, bundle);
+            CrossCurrentActivity.Current.Init(this, bundle);
             // Secure flag blocks screenshots and screen recording of every screen built on this
             // base.
             Window.SetFlags(WindowManagerFlags.Secure, WindowManagerFlags.Secure);
@@ -211,7 +212,7 @@ namespace TotalBattleHelper.Droid.Views
             }
 
             _doubleBackToExitPressedOnce = true;
-            (ViewModel as BaseViewModel).ShowToast(LanguageKey.pleaseTapBackAgain);
+            (ViewModel as BaseViewModel).ShowToast(LanguageKey.ClickAgainToExit);
             // The flag is reset on a background thread after the delay; pressing back later starts
             // the cycle again.
             Task.Run(async () =>

@@ -7,7 +7,6 @@ using MvvmCross.DroidX.RecyclerView;
 using System;
 using Toolbar = AndroidX.AppCompat.Widget.Toolbar;
 using TotalBattleHelper.Core.Enums;
-using TotalBattleHelper.Core.EventArgs;
 using TotalBattleHelper.Core.ViewModels;
 
 namespace TotalBattleHelper.Droid.Views
@@ -41,7 +40,7 @@ namespace TotalBattleHelper.Droid.Views
 
             toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
-            SetToolbar(GetTranslation(LanguageKey.BuildingType), true);
+            SetToolbar(GetTranslation(LanguageKey.CostOfBuildings), true);
 
             OptimizeRecyclerView(recyclerView);
             // The list scrolls with its parent instead of on its own.

@@ -6,7 +6,6 @@ using Google.Android.Material.Snackbar;
 using MvvmCross.DroidX.RecyclerView;
 using Toolbar = AndroidX.AppCompat.Widget.Toolbar;
 using TotalBattleHelper.Core.Enums;
-using TotalBattleHelper.Core.EventArgs;
 using TotalBattleHelper.Core.ViewModels;
 
 namespace TotalBattleHelper.Droid.Views

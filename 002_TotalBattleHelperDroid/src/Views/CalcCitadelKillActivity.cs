@@ -24,7 +24,7 @@ namespace TotalBattleHelper.Droid.Views
             SetContentView(Resource.Layout.calc_citadel_kill_activity);
             toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
-            SetToolbar(GetTranslation(LanguageKey.citadelKill), true);
+            SetToolbar(GetTranslation(LanguageKey.CitadelWallsKiller), true);
         }
     }
 }

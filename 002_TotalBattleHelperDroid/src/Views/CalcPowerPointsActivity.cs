@@ -30,7 +30,7 @@ namespace TotalBattleHelper.Droid.Views
 
             toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
-            SetToolbar(GetTranslation(LanguageKey.CalcPowerPoints), true);
+            SetToolbar(GetTranslation(LanguageKey.PowerPointsEvent), true);
 
             // Power point items are shown four per row.
             recyclerView.SetLayoutManager(new GridLayoutManager(this, 4));

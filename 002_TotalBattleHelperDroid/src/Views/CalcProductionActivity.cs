@@ -31,7 +31,7 @@ namespace TotalBattleHelper.Droid.Views
             SetContentView(Resource.Layout.calc_production_activity);
             toolbar = FindViewById<AndroidX.AppCompat.Widget.Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
-            SetToolbar(GetTranslation(LanguageKey.production), true);
+            SetToolbar(GetTranslation(LanguageKey.ResourceProduction), true);
             recyclerView.NestedScrollingEnabled = false;
             OptimizeRecyclerView(recyclerView);
             // Both handlers are detached in OnDestroy to avoid leaking this screen.

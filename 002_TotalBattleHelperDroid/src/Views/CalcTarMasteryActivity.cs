@@ -31,7 +31,7 @@ namespace TotalBattleHelper.Droid.Views
             SetContentView(Resource.Layout.calcTarMastery_activity);
             toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
-            SetToolbar(GetTranslation(LanguageKey.CalcTarMastery), true);
+            SetToolbar(GetTranslation(LanguageKey.TarMasteryEvent), true);
 
             // Each grid needs its own layout manager instance; one manager cannot be shared
             // between RecyclerViews.

@@ -13,8 +13,8 @@ namespace TotalBattleHelper.Droid.Views
     /// <summary>
     /// Shown as a tab in MainActivity's view pager, keyed both by host view model and by host view.
     /// </summary>
-    [MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.sliding_tabs, ViewPagerResourceId = Resource.Id.viewPager, ActivityHostViewModelType = typeof(MainViewModel))]
-    [MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.sliding_tabs, ViewPagerResourceId = Resource.Id.viewPager, FragmentHostViewType = typeof(MainActivity))]
+    [MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.tabLayout, ViewPagerResourceId = Resource.Id.viewPager, ActivityHostViewModelType = typeof(MainViewModel))]
+    [MvxTabLayoutPresentation(TabLayoutResourceId = Resource.Id.tabLayout, ViewPagerResourceId = Resource.Id.viewPager, FragmentHostViewType = typeof(MainActivity))]
     [Register("CalculatorsFragment")]
     public class CalculatorsFragment : BaseFragment<CalculatorsViewModel>
     {
@@ -25,7 +25,7 @@ namespace TotalBattleHelper.Droid.Views
         /// </summary>
         public override void OnViewCreated(View view, Bundle savedInstanceState)
         {
-            (Activity as MainActivity).SetToolbar(GetTranslation(LanguageKey.calculators));
+            (Activity as MainActivity).SetToolbar(GetTranslation(LanguageKey.Calculators));
             base.OnViewCreated(view, savedInstanceState);
         }
 
@@ -41,7 +41,7 @@ namespace TotalBattleHelper.Droid.Views
                 base.UserVisibleHint = value;
                 if (value && Activity != null)
                 {
-                    (Activity as MainActivity).SetToolbar(GetTranslation(LanguageKey.calculators));
+                    (Activity as MainActivity).SetToolbar(GetTranslation(LanguageKey.Calculators));
                     (Activity as MainActivity).bottomNavigation.SelectedItemId = Resource.Id.calculatorsButton;
                 }
             }

@@ -28,7 +28,7 @@ namespace TotalBattleHelper.Droid.Views
             // Bind only after SetContentView, so the recycler view can be found in the inflated
             // layout.
             Cheeseknife.Bind(this);
-            SetToolbar(GetTranslation(LanguageKey.Citadels_Citadels), true);
+            SetToolbar(GetTranslation(LanguageKey.CitadelDetails), true);
 
             // Four columns per row; nested scrolling is off so the list does not take part in its
             // parent's nested scrolling.

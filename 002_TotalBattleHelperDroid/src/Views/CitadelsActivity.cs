@@ -24,7 +24,7 @@ namespace TotalBattleHelper.Droid.Views
 
             toolbar = FindViewById<AndroidX.AppCompat.Widget.Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
-            SetToolbar(GetTranslation(LanguageKey.Citadels_ChooseCitadels), true);
+            SetToolbar(GetTranslation(LanguageKey.Citadels), true);
         }
     }
 }

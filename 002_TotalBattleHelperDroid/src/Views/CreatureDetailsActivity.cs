@@ -19,7 +19,7 @@ namespace TotalBattleHelper.Droid.Views
             // SetContentView.
             toolbar = FindViewById<AndroidX.AppCompat.Widget.Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
-            SetToolbar(GetTranslation(LanguageKey.Creatures_Creatures), true);
+            SetToolbar(GetTranslation(LanguageKey.CreatureDetails), true);
         }
     }
 }

@@ -24,7 +24,7 @@ namespace TotalBattleHelper.Droid.Views
 
             toolbar = FindViewById<AndroidX.AppCompat.Widget.Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
-            SetToolbar(GetTranslation(LanguageKey.Crypts_Crypts), true);
+            SetToolbar(GetTranslation(LanguageKey.CryptDetails), true);
 
             // A grid of four columns; nested scrolling is switched off so the grid does not join
             // its parent's scrolling.

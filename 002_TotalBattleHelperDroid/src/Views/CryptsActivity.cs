@@ -29,7 +29,7 @@ namespace TotalBattleHelper.Droid.Views
             SetContentView(Resource.Layout.crypts_activity);
             toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
-            SetToolbar(GetTranslation(LanguageKey.dragonCrypts), true);
+            SetToolbar(GetTranslation(LanguageKey.CryptsAndArenas), true);
             // The grid has 4 columns.
             var gridLayoutManager = new GridLayoutManager(this, 4);
             recyclerView.SetLayoutManager(gridLayoutManager);

@@ -28,7 +28,7 @@ namespace TotalBattleHelper.Droid.Views
                 base.UserVisibleHint = value;
                 if (value)
                 {
-                    ((MainActivity)Activity).SetToolbar(GetTranslation(LanguageKey.Data), false);
+                    ((MainActivity)Activity).SetToolbar(GetTranslation(LanguageKey.GameData), false);
                     ((MainActivity)Activity).bottomNavigation.SelectedItemId = Resource.Id.action_data;
                 }
             }

@@ -40,7 +40,7 @@ namespace TotalBattleHelper.Droid.Views
 
             toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
-            SetToolbar(GetTranslation(LanguageKey.DoomsDay), true);
+            SetToolbar(GetTranslation(LanguageKey.DoomsdayEvent), true);
 
             // Each list scrolls sideways on its own; the false flag keeps normal left-to-right
             // order.

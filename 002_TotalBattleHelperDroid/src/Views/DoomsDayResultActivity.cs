@@ -30,7 +30,7 @@ namespace TotalBattleHelper.Droid.Views
             Cheeseknife.Bind(this);
 
             // Uses the same title key as the DoomsDay input screen.
-            SetToolbar(GetTranslation(LanguageKey.DoomsDay), true);
+            SetToolbar(GetTranslation(LanguageKey.DoomsdayEvent), true);
 
             OptimizeRecyclerView(recyclerView_1);
             OptimizeRecyclerView(recyclerView_2);

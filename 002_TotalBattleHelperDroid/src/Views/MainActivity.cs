@@ -101,13 +101,13 @@ namespace TotalBattleHelper.Droid.Views
                 case Resource.Id.calculatorsButton:
                     viewPager.SetCurrentItem(0, false);
                     break;
-                case Resource.Id.gemsButton:
+                case Resource.Id.action_data:
                     viewPager.SetCurrentItem(1, false);
                     break;
-                case Resource.Id.wisdomButton:
+                case Resource.Id.action_unlock:
                     viewPager.SetCurrentItem(2, false);
                     break;
-                case Resource.Id.otherButton:
+                case Resource.Id.action_settings:
                     viewPager.SetCurrentItem(SettingsService.IsUnlockedApp ? 2 : 3, false);
                     break;
             }
@@ -141,10 +141,10 @@ namespace TotalBattleHelper.Droid.Views
         private void InitAuditApp()
         {
             // The rating prompt texts are set before Run, in the current language.
-            AuditApp.Android.AndroidPlaystoreAudit.Instance.PromptTitle = ViewModel.GetTranslation(LanguageKey.rateApp);
-            AuditApp.Android.AndroidPlaystoreAudit.Instance.ReviewAppStoreButtonText = ViewModel.GetTranslation(LanguageKey.rateNow);
-            AuditApp.Android.AndroidPlaystoreAudit.Instance.RemindLaterButtonText = ViewModel.GetTranslation(LanguageKey.notNow);
-            AuditApp.Android.AndroidPlaystoreAudit.Instance.DontRemindButtonText = ViewModel.GetTranslation(LanguageKey.noThanks);
+            AuditApp.Android.AndroidPlaystoreAudit.Instance.PromptTitle = ViewModel.GetTranslation(LanguageKey.DoYouLikeOurApp);
+            AuditApp.Android.AndroidPlaystoreAudit.Instance.ReviewAppStoreButtonText = ViewModel.GetTranslation(LanguageKey.ReviewApp);
+            AuditApp.Android.AndroidPlaystoreAudit.Instance.RemindLaterButtonText = ViewModel.GetTranslation(LanguageKey.RemindMeLater);
+            AuditApp.Android.AndroidPlaystoreAudit.Instance.DontRemindButtonText = ViewModel.GetTranslation(LanguageKey.DontRemindMe);
             AuditApp.Android.AndroidPlaystoreAudit.Instance.Run(this);
         }
     }

@@ -30,7 +30,7 @@ namespace TotalBattleHelper.Droid.Views
             SetContentView(Resource.Layout.research_type_activity);
             toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
-            SetToolbar(GetTranslation(LanguageKey.researchType), true);
+            SetToolbar(GetTranslation(LanguageKey.ResearchCost), true);
             // Both lists get the same tuning; nested scrolling is off so the outer scroll view
             // handles scrolling.
             OptimizeRecyclerView(recyclerView_1);

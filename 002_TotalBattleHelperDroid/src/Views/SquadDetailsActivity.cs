@@ -23,7 +23,7 @@ namespace TotalBattleHelper.Droid.Views
 
             toolbar = FindViewById<AndroidX.AppCompat.Widget.Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
-            SetToolbar(GetTranslation(LanguageKey.Squads_Squads), true);
+            SetToolbar(GetTranslation(LanguageKey.SquadDetails), true);
 
             // Items are laid out four to a row, and nested scrolling is disabled for the list.
             GridLayoutManager layoutManager = new GridLayoutManager(this, 4);

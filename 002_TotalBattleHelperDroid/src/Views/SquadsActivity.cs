@@ -27,7 +27,7 @@ namespace TotalBattleHelper.Droid.Views
 
             toolbar = FindViewById<AndroidX.AppCompat.Widget.Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
-            SetToolbar(GetTranslation(LanguageKey.Squads_ChooseSquads), true);
+            SetToolbar(GetTranslation(LanguageKey.MonsterSquads), true);
         }
 
         public override bool OnCreateOptionsMenu(IMenu menu)

@@ -29,7 +29,7 @@ namespace TotalBattleHelper.Droid.Views
             SetContentView(Resource.Layout.troops_activity);
             toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
-            SetToolbar(GetTranslation(LanguageKey.troops), true);
+            SetToolbar(GetTranslation(LanguageKey.Troops), true);
             // The grid has 4 columns.
             recyclerView.SetLayoutManager(new GridLayoutManager(this, 4));
         }

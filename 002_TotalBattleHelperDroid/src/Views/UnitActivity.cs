@@ -19,7 +19,7 @@ namespace TotalBattleHelper.Droid.Views
             toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
             Cheeseknife.Bind(this);
             // The up arrow is enabled, so back and Home both leave this screen.
-            SetToolbar(GetTranslation(LanguageKey.unitCalculator), true);
+            SetToolbar(GetTranslation(LanguageKey.UnitDetails), true);
         }
     }
 }
