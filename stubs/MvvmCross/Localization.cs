@@ -13,27 +13,18 @@ namespace MvvmCross.Localization
         string GetText(string namespaceKey, string typeKey, string name);
     }
 
+    /// <summary>
+    /// The source of the texts that views bind to; no view binds here.
+    /// </summary>
     public interface IMvxLanguageBinder
     {
-        string GetText(string entryKey);
     }
 
-    /// <summary>
-    /// Looks texts up through the registered text provider under its namespace and type keys.
-    /// </summary>
     public class MvxLanguageBinder : IMvxLanguageBinder
     {
-        private readonly string _namespaceName;
-        private readonly string _typeName;
-
         public MvxLanguageBinder(string namespaceName, string typeName)
         {
-            _namespaceName = namespaceName;
-            _typeName = typeName;
         }
-
-        public string GetText(string entryKey) =>
-            Mvx.IoCProvider.Resolve<IMvxTextProvider>().GetText(_namespaceName, _typeName, entryKey);
     }
 }
 

@@ -59,11 +59,9 @@ namespace MvvmCross.ViewModels
     public abstract class MvxNavigationViewModel : MvxViewModel
     {
         protected IMvxNavigationService NavigationService { get; }
-        protected ILoggerFactory LoggerFactory { get; }
 
         protected MvxNavigationViewModel(ILoggerFactory logFactory, IMvxNavigationService navigationService)
         {
-            LoggerFactory = logFactory;
             NavigationService = navigationService;
         }
     }
@@ -100,12 +98,10 @@ namespace MvvmCross.ViewModels
 
     public abstract class MvxAppStart : IMvxAppStart
     {
-        protected IMvxApplication Application { get; }
         protected IMvxNavigationService NavigationService { get; }
 
         protected MvxAppStart(IMvxApplication application, IMvxNavigationService navigationService)
         {
-            Application = application;
             NavigationService = navigationService;
         }
 

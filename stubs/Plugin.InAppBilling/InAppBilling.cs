@@ -10,16 +10,13 @@ namespace Plugin.InAppBilling
 {
     public enum ItemType
     {
-        InAppPurchase,
-        Subscription
+        InAppPurchase
     }
 
     public enum PurchaseState
     {
         Purchased,
-        Canceled,
-        Pending,
-        Unknown
+        Canceled
     }
 
     public class InAppBillingPurchase
