@@ -12,7 +12,7 @@ namespace TotalBattleHelper.Droid.Views
     /// NoHistory removes the splash from the back stack.
     /// </summary>
     [Activity(Theme = "@style/SplashScreenTheme", MainLauncher = true, Icon = "@mipmap/ic_launcher", NoHistory = true, ScreenOrientation = ScreenOrientation.Portrait)]
-    public class SplashScreen : MvxSplashScreenActivity
+    public class SplashScreen : MvxSplashScreenActivity<Setup, App>
     {
         public SplashScreen()
           : base(Resource.Layout.splash_screen)
