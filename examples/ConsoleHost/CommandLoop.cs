@@ -206,8 +206,7 @@ namespace TotalBattleHelper.ConsoleHost
             }
             else
             {
-                var list = Lists(screen, property.PropertyType).First();
-                converted = list.Cast<object>().ElementAt(int.Parse(value) - 1);
+                converted = Pick(Lists(screen, property.PropertyType).First(), value);
             }
             property.SetValue(screen, converted);
         }
@@ -226,7 +225,7 @@ namespace TotalBattleHelper.ConsoleHost
             {
                 parameter = arguments.Length > 1
                     ? Item(target, arguments[0], arguments[1])
-                    : Lists(target, itemType).First().Cast<object>().ElementAt(int.Parse(arguments[0]) - 1);
+                    : Pick(Lists(target, itemType).First(), arguments[0]);
             }
             if (command is MvxAsyncCommandBase asyncCommand)
             {
@@ -239,7 +238,13 @@ namespace TotalBattleHelper.ConsoleHost
         }
 
         private static object Item(object screen, string listName, string number) =>
-            ((IEnumerable)screen.GetType().GetProperty(listName).GetValue(screen)).Cast<object>().ElementAt(int.Parse(number) - 1);
+            Pick((IEnumerable)screen.GetType().GetProperty(listName).GetValue(screen), number);
+
+        /// <summary>
+        /// The item of a list by its number as shown, counting from 1.
+        /// </summary>
+        private static object Pick(IEnumerable list, string number) =>
+            list.Cast<object>().ElementAt(int.Parse(number) - 1);
 
         private static IEnumerable<IEnumerable> Lists(object screen, Type itemType) =>
             screen.GetType().GetProperties()

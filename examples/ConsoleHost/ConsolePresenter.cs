@@ -90,8 +90,7 @@ namespace TotalBattleHelper.ConsoleHost
             }
             if (viewModel is MainViewModel)
             {
-                Tabs.ForEach(Destroy);
-                Tabs.Clear();
+                DestroyTabs();
             }
             Destroy(viewModel);
             if (wasTop && Top != null)
@@ -138,6 +137,12 @@ namespace TotalBattleHelper.ConsoleHost
         {
             viewModel.ViewAppearing();
             viewModel.ViewAppeared();
+        }
+
+        private void DestroyTabs()
+        {
+            Tabs.ForEach(Destroy);
+            Tabs.Clear();
         }
 
         private void Destroy(IMvxViewModel viewModel)
@@ -199,8 +204,7 @@ namespace TotalBattleHelper.ConsoleHost
             var language = SettingsService.IsEnglishLanguage ? "en" : SettingsService.DefaultLanguage;
             settings.messenger.Publish(new LanguageChangedMessage(settings, language));
 
-            Tabs.ForEach(Destroy);
-            Tabs.Clear();
+            DestroyTabs();
             await ((MainViewModel)Top).ShowInitialViewModelsCommand.ExecuteAsync();
             TabIndex = Tabs.Count - 1;
         }
