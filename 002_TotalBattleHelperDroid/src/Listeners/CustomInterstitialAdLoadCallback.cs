@@ -1,7 +1,6 @@
 using Android.Gms.Ads;
 using Android.Gms.Ads.Interstitial;
 using MvvmCross.ViewModels;
-using TotalBattleHelper.Droid.Common;
 using TotalBattleHelper.Droid.Views;
 
 namespace TotalBattleHelper.Droid.Listeners
