@@ -15,8 +15,7 @@ namespace Plugin.InAppBilling
 
     public enum PurchaseState
     {
-        Purchased,
-        Canceled
+        Purchased
     }
 
     public class InAppBillingPurchase

@@ -9,29 +9,6 @@ namespace TotalBattleHelper.Core.Tests
     public class BillingTests
     {
         [Fact]
-        public async Task UnpaidStoreGivesNotPurchasedForCheckAndPurchase()
-        {
-            using var app = await TestApp.Start();
-            var billing = new BillingService();
-
-            Assert.Equal(PurchaseResponse.NotPurchased, await billing.CheckIsPurchased());
-            Assert.Equal(PurchaseResponse.NotPurchased, await billing.PurchaseItem());
-        }
-
-        [Fact]
-        public async Task StoreThatHoldsTheProductGivesPurchased()
-        {
-            using var app = await TestApp.Start();
-            var store = new TestBilling();
-            CrossInAppBilling.Current = store;
-            var billing = new BillingService();
-
-            Assert.Equal(PurchaseResponse.NotPurchased, await billing.CheckIsPurchased());
-            Assert.Equal(PurchaseResponse.Purchased, await billing.PurchaseItem());
-            Assert.Equal(PurchaseResponse.Purchased, await billing.CheckIsPurchased());
-        }
-
-        [Fact]
         public async Task UnacknowledgedPurchaseAndLostConnectionDoNotCount()
         {
             using var app = await TestApp.Start();

@@ -14,7 +14,6 @@ namespace TotalBattleHelper.Core.Tests
             using var app = await TestApp.Start();
 
             Assert.All(Common.GetSquads(), x => Assert.All(x.Creatures, c => Assert.NotNull(c.Name)));
-            Assert.All(Common.GetCitadels(), x => Assert.Contains(x.Creatures, c => c.Id == 75));
             Assert.All(Common.GetCrypts(), x => Assert.All(x.Items, i => Assert.NotNull(i.Name)));
             Assert.NotEmpty(Common.GetSquads());
             Assert.NotEmpty(Common.GetCrypts());

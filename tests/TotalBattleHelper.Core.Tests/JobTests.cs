@@ -38,7 +38,7 @@ namespace TotalBattleHelper.Core.Tests
         }
 
         [Fact]
-        public async Task GameInfoNeedsAConnectionThenOpensTheMainMenuLocked()
+        public async Task GameInfoNeedsAConnectionThenOpensTheMainMenuLockedOrUnlockedByThePurchase()
         {
             using var app = await TestApp.Start();
             SettingsService.IsPrivacyConfirmed = true;
@@ -53,6 +53,15 @@ namespace TotalBattleHelper.Core.Tests
             Assert.IsType<MainViewModel>(started.Host.Presenter.Top);
             Assert.Equal(new[] { "CalculatorsViewModel", "DataViewModel", "UnlockAppViewModel", "SettingsViewModel" }, started.Host.Presenter.Tabs.Select(x => x.GetType().Name));
             Assert.False(SettingsService.IsUnlockedApp);
+
+            // Paid: the store holds the product, so Continue unlocks the app and the menu has no unlock tab.
+            var store = new TestBilling();
+            store.Owned.Add("small");
+            CrossInAppBilling.Current = store;
+            using var paid = await app.Restart();
+            await paid.Screen<TotalBattleInfoViewModel>().ContinueCommand.ExecuteAsync();
+            Assert.True(SettingsService.IsUnlockedApp);
+            Assert.Equal(new[] { "CalculatorsViewModel", "DataViewModel", "SettingsViewModel" }, paid.Host.Presenter.Tabs.Select(x => x.GetType().Name));
         }
 
         [Fact]

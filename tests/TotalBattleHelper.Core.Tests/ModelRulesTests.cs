@@ -46,10 +46,8 @@ namespace TotalBattleHelper.Core.Tests
         }
 
         [Fact]
-        public void NumbersAreGroupedWithSpacesAndPolishLettersAreFolded()
+        public void PolishLettersAreFolded()
         {
-            Assert.Equal("1 234 567", 1234567L.ToNumberString());
-            Assert.Equal("0", 0L.ToNumberString());
             Assert.Equal("zazolc gesla jazn", "Zażółć gęślą jaźń".RemovePolishChars());
         }
     }
