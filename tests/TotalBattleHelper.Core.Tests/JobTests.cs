@@ -79,10 +79,11 @@ namespace TotalBattleHelper.Core.Tests
         [Fact]
         public async Task SquadsKillerListsCommonSquadsFromLevelElevenAndLocksThoseAboveTwentyFive()
         {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             using var app = await TestApp.StartAtMainMenu();
             var data = await app.Open<AceDataViewModel>(() => app.Tab<CalculatorsViewModel>().ShowAceCalculatorCommand.ExecuteAsync());
             data.SelectedMeleeTier = data.Tiers.Last();
-            data.MeleeStrengthBonus = "10";
+            data.MeleeStrengthBonus = "10.5";
             app.Answer("1", "1", "1");
             await data.ShowRangedInfoCommand.ExecuteAsync();
             await data.ShowMeleeInfoCommand.ExecuteAsync();
@@ -90,9 +91,10 @@ namespace TotalBattleHelper.Core.Tests
             await data.ChangeMeleeVisibilityCommand.ExecuteAsync();
 
             Assert.Equal(3, app.Output.ToString().Split("[popup] Help").Length - 1);
-            Assert.Equal(("VII", "10", false), (SettingsService.AceMeleeTier, SettingsService.AceMeleeStrength, data.IsMeleeVisible));
+            Assert.Equal(("VII", "10.5", false), (SettingsService.AceMeleeTier, SettingsService.AceMeleeStrength, data.IsMeleeVisible));
 
             await app.Run(data.ContinueCommand.ExecuteAsync());
+            Assert.Equal(0.105, app.Screen<AceCalculatorViewModel>().Melee.StrengthMod, 6);
             var result = app.Screen<AceCalculatorViewModel>().Result;
             Assert.Equal(new[] { "11", "15", "20", "25", "30", "35" }, result.Select(x => x.Level));
             Assert.All(result.Where(x => int.Parse(x.Level) > 25), x => Assert.Equal("-", x.MinArmySizeText));
@@ -135,6 +137,7 @@ namespace TotalBattleHelper.Core.Tests
         [Fact]
         public async Task CitadelWallsKillerCountsCatapultsAndKeepsTheBonus()
         {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             using var app = await TestApp.StartAtMainMenu();
             var killer = await app.Open<CalcCitadelKillViewModel>(() => app.Tab<CalculatorsViewModel>().ShowCitadelKillCalculatorCommand.ExecuteAsync());
 
@@ -148,6 +151,9 @@ namespace TotalBattleHelper.Core.Tests
             // 500 000 / (180 x 0.8 x 20 + (180 + 36) x 20) = 69.4
             Assert.Equal("You need 70 catapults to destroy the walls", killer.Result);
             Assert.Equal("20", SettingsService.CatapultBonus);
+            killer.AdditionalBonus = "50.5";
+            await app.Run(killer.CalculateCommand.ExecuteAsync());
+            Assert.Equal("You need 61 catapults to destroy the walls", killer.Result);
 
             app.Answer("1");
             await killer.ShowInfoCommand.ExecuteAsync();
@@ -176,6 +182,8 @@ namespace TotalBattleHelper.Core.Tests
             await production.AddBuildingCommand.ExecuteAsync();
             production.Buildings[1].DeleteCommand.Execute();
             Assert.Equal("Production: 500 / h", production.Result);
+            production.SelectedResource = production.Resources[1];
+            Assert.Equal(("Production: 0 / h", true), (production.Result, production.IsNoAddedItemsVisible));
 
             app.Answer("1");
             await production.ShowInfoCommand.ExecuteAsync();
@@ -198,6 +206,8 @@ namespace TotalBattleHelper.Core.Tests
             Assert.Equal(12000, result.Troops.Single().Count * result.Troops.Single().Cost);
             Assert.Equal(1000, result.Mercenaries.Single().Count);
             Assert.Equal(150, result.Monsters.Single().Count);
+            Assert.Equal((12000L, 6000L, 3000L), (SettingsService.Leadership, SettingsService.Authority, SettingsService.Dominance));
+            (doomsday.Leadership, doomsday.Authority, doomsday.Dominance) = ("abc", "-", "99999999999");
             Assert.Equal((12000L, 6000L, 3000L), (SettingsService.Leadership, SettingsService.Authority, SettingsService.Dominance));
         }
 

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross;
@@ -84,6 +86,7 @@ namespace TotalBattleHelper.Core.Tests
         [Fact]
         public async Task ProductionRejectsWrongInputAndAddsTheBonus()
         {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             using var app = await TestApp.StartAtMainMenu();
             var production = await app.Open<CalcProductionViewModel>(() => app.Tab<CalculatorsViewModel>().ShowProductionCalculatorCommand.ExecuteAsync());
             production.SelectedResource = production.Resources[3];
@@ -99,10 +102,19 @@ namespace TotalBattleHelper.Core.Tests
             Assert.Equal(new[] { "Incorrect data entered", "The level should be in the range 1 - 45", "The level should be in the range 1 - 45", "The maximum amount is 24" }, toasts);
             Assert.Empty(production.Buildings);
 
-            (production.Level, production.Count, production.AdditionalBonus) = ("45", "24", "10");
+            // A level that throws leaves the command working; a bonus that fails the total adds nothing.
+            (production.Level, production.Count) = ("abc", "1");
+            await Assert.ThrowsAsync<FormatException>(() => production.AddBuildingCommand.ExecuteAsync());
+            (production.Level, production.Count, production.AdditionalBonus) = ("45", "24", ".");
             await production.AddBuildingCommand.ExecuteAsync();
-            // 24 x (80 + 45 x 30) = 34 320, and 10 % more.
-            Assert.Equal("Production: 37752 / h", production.Result);
+            Assert.Equal("Incorrect data entered", app.Toasts.Last());
+            Assert.Empty(production.Buildings);
+
+            production.AdditionalBonus = "12.5";
+            await production.AddBuildingCommand.ExecuteAsync();
+            // 24 x (80 + 45 x 30) = 34 320, and 12.5 % more.
+            Assert.Equal("Production: 38610 / h", production.Result);
+            Assert.Single(production.Buildings);
             Assert.False(production.IsSelectBuildingVisible);
         }
     }

@@ -5,6 +5,7 @@ using MvvmCross.ViewModels;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using TotalBattleHelper.Core.Enums;
@@ -146,23 +147,23 @@ namespace TotalBattleHelper.Core.ViewModels
                     {
                         try
                         {
-                            // The entered text is percent values. Dots are turned into commas
-                            // before parsing, so parsing relies on a culture that uses a comma
-                            // decimal separator. If parsing fails, the value is left at 0.
-                            double.TryParse(RangedHealthBonus.Replace(".", ","), out var rangedHealth);
-                            double.TryParse(RangedStrengthBonus.Replace(".", ","), out var rangedAttack);
+                            // The entered text is percent values. Commas are turned into dots
+                            // before parsing with the invariant culture, so either separator reads
+                            // the same on every device. If parsing fails, the value is left at 0.
+                            double.TryParse(RangedHealthBonus.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out var rangedHealth);
+                            double.TryParse(RangedStrengthBonus.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out var rangedAttack);
                             // Percentages become fractions, so "15" becomes 0.15. FirstOrDefault
                             // gives null when no ranged guardsman has the selected tier.
                             // SelectedRangedTier being null throws, and the catch below shows an
                             // error toast.
                             ranged = new UnitMod(guardsmen.FirstOrDefault(x => x.Tier == SelectedRangedTier.Value && x.IsRanged), rangedHealth * 0.01, rangedAttack * 0.01);
 
-                            double.TryParse(MeleeHealthBonus.Replace(".", ","), out var meleeHealth);
-                            double.TryParse(MeleeStrengthBonus.Replace(".", ","), out var meleeAttack);
+                            double.TryParse(MeleeHealthBonus.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out var meleeHealth);
+                            double.TryParse(MeleeStrengthBonus.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out var meleeAttack);
                             melee = new UnitMod(guardsmen.FirstOrDefault(x => x.Tier == SelectedMeleeTier.Value && x.IsMelee), meleeHealth * 0.01, meleeAttack * 0.01);
 
-                            double.TryParse(MountedHealthBonus.Replace(".", ","), out var mounterHealth);
-                            double.TryParse(MountedStrengthBonus.Replace(".", ","), out var mountedAttack);
+                            double.TryParse(MountedHealthBonus.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out var mounterHealth);
+                            double.TryParse(MountedStrengthBonus.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out var mountedAttack);
                             mounted = new UnitMod(guardsmen.FirstOrDefault(x => x.Tier == SelectedMountedTier.Value && x.IsMounted), mounterHealth * 0.01, mountedAttack * 0.01);
 
                             // When an ad is shown, navigation is left to whatever handles the ad.

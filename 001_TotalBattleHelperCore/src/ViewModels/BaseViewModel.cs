@@ -164,10 +164,15 @@ namespace TotalBattleHelper.Core.ViewModels
             await Task.Delay(delay);
             if (IsBusy) return;
             IsBusy = true;
-            // IsBusy is reset only after the task completes normally; if it throws, the flag stays
-            // true and later calls are skipped.
-            await task.Invoke();
-            IsBusy = false;
+            // IsBusy is reset even when the task throws, so later calls still run.
+            try
+            {
+                await task.Invoke();
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         public async Task ProcessIsBusy(Action task, int delay = 50)
@@ -175,8 +180,14 @@ namespace TotalBattleHelper.Core.ViewModels
             await Task.Delay(delay);
             if (IsBusy) return;
             IsBusy = true;
-            task.Invoke();
-            IsBusy = false;
+            try
+            {
+                task.Invoke();
+            }
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
         /// <summary>

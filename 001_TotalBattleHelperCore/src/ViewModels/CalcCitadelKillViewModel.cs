@@ -61,10 +61,10 @@ namespace TotalBattleHelper.Core.ViewModels
                     // Empty or "0" means no extra bonus, skipping the parse.
                     if (!string.IsNullOrEmpty(AdditionalBonus) && AdditionalBonus != "0")
                     {
-                        // Dots become commas before parsing, so the text is read with the current
-                        // culture's separator; AllowDecimalPoint rejects signs and thousands
-                        // separators, which throws into the catch.
-                        additionBonus = Double.Parse(AdditionalBonus.Replace(".", ","), System.Globalization.NumberStyles.AllowDecimalPoint);
+                        // Commas become dots before parsing with the invariant culture, so either
+                        // separator is read as the decimal one; AllowDecimalPoint rejects signs,
+                        // which throws into the catch.
+                        additionBonus = Double.Parse(AdditionalBonus.Replace(",", "."), System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.InvariantCulture);
                         additionBonus /= 100;
                     }
                     // Each catapult's damage is its strength times its own bonus, plus strength
@@ -89,9 +89,8 @@ namespace TotalBattleHelper.Core.ViewModels
 
         public void Continue()
         {
-            // Truncating and adding one rounds up, so 29.4 reports 30; an exact value like 25.0
-            // still reports 26.
-            Result = string.Format(GetTranslation(LanguageKey.YouNeedCatapultsToDestroyTheWalls), (long)result + 1);
+            // Rounds up, so 29.4 reports 30 and an exact value like 25.0 reports 25.
+            Result = string.Format(GetTranslation(LanguageKey.YouNeedCatapultsToDestroyTheWalls), (long)Math.Ceiling(result));
         }
 
         string _result;

@@ -208,7 +208,8 @@ namespace TotalBattleHelper.Core.ViewModels
                     HideKeyboardEvent(null, System.EventArgs.Empty);
 
                     // The panel closes and edit mode ends only when the total could be calculated.
-                    // On failure the panel stays open with the entered values.
+                    // On failure the panel stays open with the entered values, and a new building
+                    // is taken off the list again, so adding it once more does not add it twice.
                     if (CalculateProduction())
                     {
                         IsNoAddedItemsVisible = Buildings.Count == 0;
@@ -218,7 +219,11 @@ namespace TotalBattleHelper.Core.ViewModels
                         TryShowAd();
                     }
                     else
+                    {
+                        if (buildingToEdit == null)
+                            Buildings.RemoveAt(Buildings.Count - 1);
                         ShowToast(LanguageKey.IncorrectDataEntered);
+                    }
                 });
             }));
 
@@ -241,10 +246,10 @@ namespace TotalBattleHelper.Core.ViewModels
                 // An empty bonus or "0" leaves premium at 0 and skips parsing.
                 if(!string.IsNullOrEmpty(AdditionalBonus) && AdditionalBonus != "0")
                 {
-                    // Dots are turned into commas before parsing with AllowDecimalPoint under the
-                    // current culture. The percentage is then scaled to a fraction, so "12.5"
-                    // becomes 0.125.
-                    premium = double.Parse(AdditionalBonus.Replace(".", ","), System.Globalization.NumberStyles.AllowDecimalPoint);
+                    // Commas are turned into dots before parsing with AllowDecimalPoint under the
+                    // invariant culture. The percentage is then scaled to a fraction, so "12.5"
+                    // and "12,5" become 0.125.
+                    premium = double.Parse(AdditionalBonus.Replace(",", "."), System.Globalization.NumberStyles.AllowDecimalPoint, System.Globalization.CultureInfo.InvariantCulture);
                     premium = premium / 100;
                 }
 
@@ -327,8 +332,10 @@ namespace TotalBattleHelper.Core.ViewModels
             {
                 SetProperty(ref _selectedResource, value);
                 // Any change of resource discards the buildings entered so far, because their
-                // levels map to a different production table.
+                // levels map to a different production table, and with them their total.
                 Buildings = new MvxObservableCollection<BuildingModel>();
+                IsNoAddedItemsVisible = true;
+                Result = GetTranslation(LanguageKey.Production) + ": 0 / h";
             }
         }
 

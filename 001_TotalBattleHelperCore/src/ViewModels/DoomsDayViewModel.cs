@@ -192,7 +192,7 @@ namespace TotalBattleHelper.Core.ViewModels
         /// later units are topped up so that count times strength roughly matches the unit before
         /// it. Example with strengths 100 and 50, three of the first unit give 3*100/50 = 6 of the
         /// second, so 5 are added to the 1 it already has. Stops when nothing more fits or when the
-        /// rest is below the last unit's cost. The starting ones can drive the limit negative, and
+        /// rest is below the cheapest unit's cost. The starting ones can drive the limit negative, and
         /// then the loop never runs.
         /// </summary>
         private List<Models.DoomsDayResultModel> Calculate(List<Models.UnitModel> units, long leadership)
@@ -262,9 +262,9 @@ namespace TotalBattleHelper.Core.ViewModels
                             unit.Count += count;
                             leadership -= count * unit.Cost;
 
-                            // When what is left cannot buy even the last, weakest-ordered unit, no
-                            // further pass can add anything.
-                            if (leadership < model.Last().Cost)
+                            // When what is left cannot buy even the cheapest unit, no further
+                            // pass can add anything.
+                            if (leadership < model.Min(x => x.Cost))
                             {
                                 return model;
                             }
@@ -289,11 +289,10 @@ namespace TotalBattleHelper.Core.ViewModels
             {
                 SetProperty(ref _leadership, value);
 
-                // Empty text is not saved, so clearing the field keeps the previous stored value.
-                // Non-numeric text makes int.Parse throw.
-                if (!String.IsNullOrEmpty(value))
+                // Empty or non-numeric text is not saved, so the previous stored value is kept.
+                if (int.TryParse(value, out var leadership))
                 {
-                    SettingsService.Leadership = int.Parse(value);
+                    SettingsService.Leadership = leadership;
                 }
             }
         }
@@ -305,9 +304,9 @@ namespace TotalBattleHelper.Core.ViewModels
             {
                 SetProperty(ref _authority, value);
 
-                if (!String.IsNullOrEmpty(value))
+                if (int.TryParse(value, out var authority))
                 {
-                    SettingsService.Authority = int.Parse(value);
+                    SettingsService.Authority = authority;
                 }
             }
         }
@@ -319,9 +318,9 @@ namespace TotalBattleHelper.Core.ViewModels
             {
                 SetProperty(ref _dominance, value);
 
-                if (!String.IsNullOrEmpty(value))
+                if (int.TryParse(value, out var dominance))
                 {
-                    SettingsService.Dominance = int.Parse(value);
+                    SettingsService.Dominance = dominance;
                 }
             }
         }
