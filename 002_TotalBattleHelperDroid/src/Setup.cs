@@ -78,9 +78,10 @@ namespace TotalBattleHelper.Droid
         protected override Microsoft.Extensions.Logging.ILoggerFactory CreateLogFactory()
         {
             // Log.Logger must be set before the factory is returned, because the factory writes to
-            // the static logger; Debug is the lowest level recorded.
+            // the static logger; Debug is the lowest level recorded, in the Android log.
             Log.Logger = new LoggerConfiguration()
                     .MinimumLevel.Debug()
+                    .WriteTo.AndroidLog()
                     .CreateLogger();
 
             return new SerilogLoggerFactory(null, false, null);

@@ -39,7 +39,10 @@ namespace TotalBattleHelper.Droid.Listeners
             base.OnAdFailedToShowFullScreenContent(p0);
             _activity.BaseViewModel.LogEvent("OnAdFailedToShowFullScreenContent", "AdError", p0.Message);
 
+            // As after a dismissed ad, a new ad is loaded and the follow-up action still runs.
             _activity.interstitialAd = null;
+            _activity.LoadInterstitialAd();
+            _activity.AfterShowAdAction?.Invoke();
         }
 
         public override void OnAdShowedFullScreenContent()

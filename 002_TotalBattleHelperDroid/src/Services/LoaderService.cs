@@ -109,15 +109,16 @@ namespace TotalBattleHelper.Droid.Services
         {
             try
             {
+                // Checked on the UI thread, after a dialog that Show posted there has been created.
                 // Skipped when nothing is showing, so a second Hide call does nothing.
-                if (dialog != null && dialog.IsShowing)
+                var context = CrossCurrentActivity.Current.Activity;
+                context.RunOnUiThread(() =>
                 {
-                    var context = CrossCurrentActivity.Current.Activity;
-                    context.RunOnUiThread(() =>
+                    if (dialog != null && dialog.IsShowing)
                     {
                         dialog.Dismiss();
-                    });
-                }
+                    }
+                });
             }
             catch (Exception ex)
             {
