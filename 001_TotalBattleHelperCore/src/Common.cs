@@ -36,7 +36,7 @@ namespace TotalBattleHelper.Core
         {
             try
             {
-                var mosnters = new List<SquadModel>();
+                var squadModels = new List<SquadModel>();
 
                 // Resources are named "<lang>.<name>". The English fallback below only covers
                 // empty files, because a missing resource throws in DataManager and lands in the
@@ -74,10 +74,10 @@ namespace TotalBattleHelper.Core
                         squadModel.Creatures.Add(new CreatureModel(creature, creatureItem, isHeroic));
                     }
                 
-                    mosnters.Add(squadModel);
+                    squadModels.Add(squadModel);
                 }
 
-                return mosnters;
+                return squadModels;
             }
             catch
             {
@@ -90,7 +90,7 @@ namespace TotalBattleHelper.Core
         {
             try
             {
-                var mosnters = new List<CitadelModel>();
+                var citadelModels = new List<CitadelModel>();
 
                 var creaturesData = DataManager.GetJsonData(Language + ".creatures");
                 //  no localization data
@@ -121,10 +121,10 @@ namespace TotalBattleHelper.Core
                         citadelModel.Creatures.Add(new CreatureModel(creature, creatureItem, false));
                     }
 
-                    mosnters.Add(citadelModel);
+                    citadelModels.Add(citadelModel);
                 }
 
-                return mosnters;
+                return citadelModels;
             }
             catch
             {

@@ -162,9 +162,9 @@ namespace TotalBattleHelper.Core.ViewModels
                             double.TryParse(MeleeStrengthBonus.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out var meleeAttack);
                             melee = new UnitMod(guardsmen.FirstOrDefault(x => x.Tier == SelectedMeleeTier.Value && x.IsMelee), meleeHealth * 0.01, meleeAttack * 0.01);
 
-                            double.TryParse(MountedHealthBonus.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out var mounterHealth);
+                            double.TryParse(MountedHealthBonus.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out var mountedHealth);
                             double.TryParse(MountedStrengthBonus.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out var mountedAttack);
-                            mounted = new UnitMod(guardsmen.FirstOrDefault(x => x.Tier == SelectedMountedTier.Value && x.IsMounted), mounterHealth * 0.01, mountedAttack * 0.01);
+                            mounted = new UnitMod(guardsmen.FirstOrDefault(x => x.Tier == SelectedMountedTier.Value && x.IsMounted), mountedHealth * 0.01, mountedAttack * 0.01);
 
                             // When an ad is shown, navigation is left to whatever handles the ad.
                             // Continue runs directly only if no ad was shown.

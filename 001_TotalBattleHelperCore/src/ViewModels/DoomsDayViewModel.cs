@@ -205,7 +205,7 @@ namespace TotalBattleHelper.Core.ViewModels
             model.ForEach(x => x.Count += 1);
             leadership -= model.Sum(x => x.Count * x.Cost);
 
-            int i = 0;
+            int skippedCount = 0;
             while (leadership > 0 && model.Any())
             {
                 // Reference unit for the ratio; it moves forward as the loop walks the list.
@@ -226,11 +226,11 @@ namespace TotalBattleHelper.Core.ViewModels
                         }
                         else
                         {
-                            i += 1;
+                            skippedCount += 1;
                             lastUnit = unit;
                             // When every unit has been skipped in a row, no unit's cost fits in
                             // what is left, so the split ends.
-                            if (i == model.Count)
+                            if (skippedCount == model.Count)
                             {
                                 return model;
                             }
@@ -239,7 +239,7 @@ namespace TotalBattleHelper.Core.ViewModels
                     }
 
                     // The skip counter resets as soon as a unit can be handled.
-                    i = 0;
+                    skippedCount = 0;
                     // Integer division, so the target count is rounded down.
                     var diff = (lastUnit.Count * lastUnit.Strength) / unit.Strength;
                     // When the unit already matches or beats the target, it still gets one more,
