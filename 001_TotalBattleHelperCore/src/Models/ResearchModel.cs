@@ -41,15 +41,7 @@ namespace TotalBattleHelper.Core.Models
             // A locked row shows "-" in every level and returns early, leaving Total null.
             if (IsDisabled)
             {
-                Level_9 = Level_10 = "-";
-                Level_8 = Level_9;
-                Level_7 = Level_8;
-                Level_6 = Level_7;
-                Level_5 = Level_6;
-                Level_4 = Level_5;
-                Level_3 = Level_4;
-                Level_2 = Level_3;
-                Level_1 = Level_2;
+                Level_10 = Level_9 = Level_8 = Level_7 = Level_6 = Level_5 = Level_4 = Level_3 = Level_2 = Level_1 = "-";
                 return;
             }
 

@@ -270,7 +270,7 @@ namespace TotalBattleHelper.Core.ViewModels
                 // The bonus is applied to the summed base value, and the cast to int drops the
                 // fraction. For example, 3 buildings at 100 and 2 at 150 give 600, and with a
                 // bonus of "12.5" that becomes 675.
-                Result = $"{GetTranslation(LanguageKey.Production)}: {(int)((double)basicProduction + (premium * (double)basicProduction))} / h";
+                Result = $"{GetTranslation(LanguageKey.Production)}: {(int)(basicProduction + (premium * basicProduction))} / h";
 
                 return true;
             }
