@@ -114,7 +114,7 @@ namespace TotalBattleHelper.Droid.Services
             var metrics = resources.DisplayMetrics;
             // Converts dp to pixels with the display density, e.g. 16 dp at density 2.0 gives 32
             // px.
-            return (float)Android.Util.TypedValue.ApplyDimension(Android.Util.ComplexUnitType.Dip, size, metrics);
+            return Android.Util.TypedValue.ApplyDimension(Android.Util.ComplexUnitType.Dip, size, metrics);
         }
 
         /// <summary>

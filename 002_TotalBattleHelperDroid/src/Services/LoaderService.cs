@@ -40,8 +40,7 @@ namespace TotalBattleHelper.Droid.Services
                 layout.SetPadding(padding, padding, padding, padding);
                 layout.SetGravity(GravityFlags.Left);
                 layout.SetBackgroundColor(Android.Graphics.Color.White);
-                // -2 is WRAP_CONTENT for both width and height.
-                LinearLayout.LayoutParams layoutParams = new LinearLayout.LayoutParams(-2, -2);
+                LinearLayout.LayoutParams layoutParams = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
                 layoutParams.Gravity = GravityFlags.Center;
                 layout.LayoutParameters = layoutParams;
 
@@ -60,7 +59,7 @@ namespace TotalBattleHelper.Droid.Services
                     mProgressBar.IndeterminateDrawable.SetColorFilter(new Android.Graphics.Color(ContextCompat.GetColor(context, Resource.Color.primary_dark)), PorterDuff.Mode.SrcAtop);
                 }
 
-                LinearLayout.LayoutParams paramstextView = new LinearLayout.LayoutParams(-2, -2);
+                LinearLayout.LayoutParams paramstextView = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
                 paramstextView.Gravity = GravityFlags.Center;
                 TextView tvText = new TextView(context)
                 {

@@ -325,7 +325,7 @@ namespace TotalBattleHelper.Droid.Services
         {
             // API 24 added the overload that takes flags; older versions have only the obsolete
             // one-argument form.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 24)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.N)
             {
                 return Html.FromHtml("<font color='#4B2727'>" + text + "</font>", FromHtmlOptions.ModeLegacy);
             }

@@ -50,7 +50,7 @@ namespace TotalBattleHelper.Droid.Views
         {
             // API 29 (Android 10) and later use BlendModeColorFilter; older versions need the
             // PorterDuff overload.
-            if ((int)Build.VERSION.SdkInt >= 29)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Q)
             {
                 // The null check covers only menuItem; an item without an icon still throws.
                 menuItem?.Icon.SetColorFilter(new BlendModeColorFilter(color, BlendMode.SrcAtop));
