@@ -197,7 +197,7 @@ namespace TotalBattleHelper.Droid.Views
 
         protected string GetTranslation(LanguageKey languageKey)
         {
-            return (ViewModel as BaseViewModel).GetTranslation(languageKey);
+            return BaseViewModel.GetTranslation(languageKey);
         }
 
         /// <summary>
@@ -212,7 +212,7 @@ namespace TotalBattleHelper.Droid.Views
             }
 
             _doubleBackToExitPressedOnce = true;
-            (ViewModel as BaseViewModel).ShowToast(LanguageKey.ClickAgainToExit);
+            BaseViewModel.ShowToast(LanguageKey.ClickAgainToExit);
             // The flag is reset on a background thread after the delay; pressing back later starts
             // the cycle again.
             Task.Run(async () =>

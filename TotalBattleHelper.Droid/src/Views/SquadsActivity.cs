@@ -50,16 +50,16 @@ namespace TotalBattleHelper.Droid.Views
                 searchTextView.SetHintTextColor(Android.Content.Res.ColorStateList.ValueOf(Android.Graphics.Color.Rgb(254, 246, 190)));
             }
             
-            var img = (Android.Widget.ImageView)searchView.FindViewById(Resource.Id.search_mag_icon);
-            if (img != null)
+            var searchIcon = (Android.Widget.ImageView)searchView.FindViewById(Resource.Id.search_mag_icon);
+            if (searchIcon != null)
             {
-                img.SetColorFilter(Android.Graphics.Color.Rgb(254, 246, 190), Android.Graphics.PorterDuff.Mode.SrcAtop);
+                searchIcon.SetColorFilter(Android.Graphics.Color.Rgb(254, 246, 190), Android.Graphics.PorterDuff.Mode.SrcAtop);
             }
 
-            var img1 = (Android.Widget.ImageView)searchView.FindViewById(Resource.Id.search_close_btn);
-            if (img1 != null)
+            var closeIcon = (Android.Widget.ImageView)searchView.FindViewById(Resource.Id.search_close_btn);
+            if (closeIcon != null)
             {
-                img1.SetColorFilter(Android.Graphics.Color.Rgb(254, 246, 190), Android.Graphics.PorterDuff.Mode.SrcAtop);
+                closeIcon.SetColorFilter(Android.Graphics.Color.Rgb(254, 246, 190), Android.Graphics.PorterDuff.Mode.SrcAtop);
             }
 
             return base.OnCreateOptionsMenu(menu);
