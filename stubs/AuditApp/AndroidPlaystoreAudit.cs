@@ -1,6 +1,6 @@
-// Stand-in for the AuditApp rating prompt, which no registry serves. Written from its caller
-// (MainActivity): after some launches it asks the user to rate the app in the store, with the
-// texts set by the caller; the answer is kept in the app's preferences.
+// Stand-in for the AuditApp rating prompt, which the NuGet served here does not have. Written from
+// its caller (MainActivity): after some launches it asks the user to rate the app in the store,
+// with the texts set by the caller; the answer is kept in the app's preferences.
 using Android.App;
 using Android.Content;
 
